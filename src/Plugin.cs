@@ -51,9 +51,9 @@ namespace NoSeveredScrap
                 if (keep.Count == 0) return;
             }
 
-            var removed = level.spawnableScrap.Count - keep.Count;
+            var removed = level.spawnableScrap.Count(IsBlocked);
             level.spawnableScrap = keep;
-            Log.LogInfo($"{level.PlanetName}: itens de corpo removidos ({System.Math.Max(removed, 0)}).");
+            Log.LogInfo($"{level.PlanetName}: itens de corpo removidos ({removed}).");
         }
 
         private static List<SpawnableItemWithRarity> FallbackScrap()
